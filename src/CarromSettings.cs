@@ -1,0 +1,7 @@
+namespace Carroms2
+{
+    // GamePage only creates the settings; none of them is read yet
+    public class CarromSettings
+    {
+    }
+}
