@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -704,6 +705,7 @@ namespace Carroms2
                         queenTempHoldingBy = string.Empty;
                         queenLastPocketBy = string.Empty;
                         queenRevertDuration = 0;
+                        redPockets = 0;
                         RevertQueenCoinCapture();
                     }
                 }
@@ -1090,6 +1092,11 @@ namespace Carroms2
 
         private void GameOrBoardOverDisableAllCoins()
         {
+            //coins left on the board no longer move
+            foreach (Body coin in queenCoin.Concat(whiteCoins).Concat(blackCoins))
+            {
+                coin.IsStatic = true;
+            }
         }
 
         private void DrawCarromBoardCoinsAndStriker()
