@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
@@ -53,6 +54,23 @@ namespace Carroms2.Tests
         protected void Set(string field, object value)
         {
             typeof(GamePage).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Page, value);
+        }
+
+        // What the action writes to standard output
+        protected string Capture(Action action)
+        {
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
         }
 
         public void Dispose()

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using FarseerPhysics.Dynamics;
 using FarseerPhysics.SamplesFramework;
@@ -29,26 +27,20 @@ namespace Carroms2.Tests
         {
             Start(players);
             List<string> before = Run(1).Where(item => item.Contains("40 ")).ToList();
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try
+            IList<string> frame = null;
+            string output = Capture(() =>
             {
                 Flick(0, -3000);
-                IList<string> frame = Run(150);
+                frame = Run(150);
+            });
 
-                Assert.Equal(19, frame.Count(item => item.Contains("40 ")));
-                Assert.True(frame.Count(item => item.Contains("40 ") && !before.Contains(item)) > 10);
-                Assert.DoesNotContain("Textures/1/striker 215,628", frame);
-                Assert.Contains(turn, frame);
-                Assert.Equal(1, output.ToString().Split('\n').Count(line => line == "sound Sounds/coinhit"));
-                Assert.DoesNotContain(Get<List<Body>>("whiteCoins").Concat(Get<List<Body>>("blackCoins")).Concat(Get<List<Body>>("queenCoin")), coin => coin.Awake);
-                Assert.False(Get<Body>("coinStriker").Awake);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            Assert.Equal(19, frame.Count(item => item.Contains("40 ")));
+            Assert.True(frame.Count(item => item.Contains("40 ") && !before.Contains(item)) > 10);
+            Assert.DoesNotContain("Textures/1/striker 215,628", frame);
+            Assert.Contains(turn, frame);
+            Assert.Equal(1, output.Split('\n').Count(line => line == "sound Sounds/coinhit"));
+            Assert.DoesNotContain(Get<List<Body>>("whiteCoins").Concat(Get<List<Body>>("blackCoins")).Concat(Get<List<Body>>("queenCoin")), coin => coin.Awake);
+            Assert.False(Get<Body>("coinStriker").Awake);
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows;
 using FarseerPhysics.Dynamics;
@@ -22,22 +21,6 @@ namespace Carroms2.Tests
             Set("queenLastPocketBy", colour == "white" ? "W" : "B");
             Get<List<Body>>(colour + "Coins")[0].Position = pocket;
             return Run(1);
-        }
-
-        private string Capture(Action action)
-        {
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return output.ToString();
         }
 
         [Fact]
