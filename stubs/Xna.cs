@@ -63,22 +63,22 @@ namespace Microsoft.Xna.Framework
 
     public struct Rectangle
     {
-        public int X;
-        public int Y;
-        public int Width;
-        public int Height;
+        private int x;
+        private int y;
+        private int width;
+        private int height;
 
         public Rectangle(int x, int y, int width, int height)
         {
-            X = x;
-            Y = y;
-            Width = width;
-            Height = height;
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
         }
 
         public bool Contains(int x, int y)
         {
-            return x >= X && x < X + Width && y >= Y && y < Y + Height;
+            return x >= this.x && x < this.x + width && y >= this.y && y < this.y + height;
         }
     }
 
