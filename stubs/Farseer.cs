@@ -49,7 +49,6 @@ namespace FarseerPhysics.Dynamics
     [Flags]
     public enum Category
     {
-        None = 0,
         All = int.MaxValue
     }
 

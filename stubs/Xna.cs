@@ -335,7 +335,6 @@ namespace Microsoft.Xna.Framework.Input.Touch
     [Flags]
     public enum GestureType
     {
-        None = 0,
         Tap = 1,
         DoubleTap = 2,
         Flick = 4
