@@ -190,7 +190,9 @@ namespace Carroms2
             boardInfo = this.contentManager.Load<SpriteFont>("Fonts/boardInfo");
             gameWin = this.contentManager.Load<SpriteFont>("Fonts/gameWin");
 
-            FirstTimeBoardSetup();
+            //coming back to the page keeps the board in progress
+            if (world == null)
+                FirstTimeBoardSetup();
             DebugViewInit();
 
             timer.Start();
@@ -634,9 +636,10 @@ namespace Carroms2
             {
                 GestureSample gesture = TouchPanel.ReadGesture();
 
-                if (gesture.GestureType == GestureType.Flick)
+                //only shoot when no coin is moving, from the baseline of the player whose turn it is
+                if (gesture.GestureType == GestureType.Flick && !CoinAwakeCheck(queenCoin) && !CoinAwakeCheck(whiteCoins) && !CoinAwakeCheck(blackCoins))
                 {
-                    if (coinStriker.Position.Y > ConvertUnits.ToSimUnits(96) && coinStriker.Position.Y < ConvertUnits.ToSimUnits(150))
+                    if (playerIndex == 1 && coinStriker.Position.Y > ConvertUnits.ToSimUnits(96) && coinStriker.Position.Y < ConvertUnits.ToSimUnits(150))
                     {
                         coinStriker.LinearDamping = 0f;
                         coinStriker.ApplyForce(ConvertUnits.ToSimUnits(Vector2.Divide(gesture.Delta, 0.25f)));
@@ -647,7 +650,7 @@ namespace Carroms2
                             queenRevertDuration = 1;
                         }
                     }
-                    if (coinStriker.Position.Y > ConvertUnits.ToSimUnits(630) && coinStriker.Position.Y < ConvertUnits.ToSimUnits(684))
+                    if (playerIndex == 0 && coinStriker.Position.Y > ConvertUnits.ToSimUnits(630) && coinStriker.Position.Y < ConvertUnits.ToSimUnits(684))
                     {
                         lastPlayerIndex = playerIndex.ToString();
                         coinStriker.LinearDamping = 0f;

@@ -147,8 +147,16 @@ namespace Microsoft.Phone.Controls
 
     public class PhoneApplicationFrame
     {
+        // The app's frame, which a task covers
+        internal static PhoneApplicationFrame current;
+
         // The page on show; null once the only page is left
         public PhoneApplicationPage Content { get; private set; }
+
+        public PhoneApplicationFrame()
+        {
+            current = this;
+        }
 
         // e.g. "/GamePage.xaml?players=2&theme=1"
         public void Navigate(Uri source)
@@ -171,6 +179,14 @@ namespace Microsoft.Phone.Controls
             page.Layout(480, 800);
         }
 
+        // A task such as the browser covers the app: the page is left, and shown again when the user comes back
+        internal void RunTask(Action task)
+        {
+            Content?.NavigatedFrom();
+            task();
+            Content?.NavigatedTo();
+        }
+
         // The phone's back key: the page may cancel it, else the frame leaves the page
         public void BackKey()
         {
@@ -189,10 +205,10 @@ namespace Microsoft.Phone.Tasks
     {
         public Uri Uri { get; set; }
 
-        // No browser here: it tells the address that it would open
+        // No browser here: it tells the address that it would open, and the user comes back at once
         public void Show()
         {
-            Console.WriteLine("browser " + Uri);
+            Microsoft.Phone.Controls.PhoneApplicationFrame.current.RunTask(() => Console.WriteLine("browser " + Uri));
         }
     }
 }

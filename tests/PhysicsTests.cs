@@ -44,6 +44,26 @@ namespace Carroms2.Tests
         }
 
         [Fact]
+        public void FlickOutOfTurnOrWhileCoinsMoveDoesNotShoot()
+        {
+            Start(2);
+            Get<List<Body>>("whiteCoins")[0].ApplyForce(new Vector2(10, 0));
+            Flick(0, -3000);
+            IList<string> frame = Run(1);
+            Assert.Contains("Textures/1/striker 215,628", frame);
+            Assert.Contains("Textures/1/turn 210,623", frame);
+
+            //the bottom player's striker stays on the baseline, the top player's turn
+            Run(150);
+            Flick(300, 0);
+            Run(150);
+            Flick(0, -3000);
+            frame = Run(5);
+            Assert.Contains("Textures/1/striker 380.7,628", frame);
+            Assert.Contains("Textures/1/turn 210,117", frame);
+        }
+
+        [Fact]
         public void CoinPushedIntoAPocketLeavesTheBoard()
         {
             Start(1);

@@ -118,9 +118,12 @@ namespace Carroms2.Tests
         public void FacebookImageOpensTheBrowser()
         {
             Start(1);
+            Tap(100, 652);
+            Run(1);
             string output = Capture(() => ((UIElement)Page.FindName("fb")).RaiseTap());
 
             Assert.Equal("browser http://www.facebook.com/pages/Example-Page/100000000000000", output.Trim());
+            Assert.Contains("Textures/1/striker 75,627", Run(1));
         }
 
         [Fact]
