@@ -26,7 +26,7 @@ namespace Carroms2
 {
     public partial class GamePage : PhoneApplicationPage
     {
-        #region GraphIcsVars
+        #region GraphicsVars
 
         ContentManager contentManager;
         GameTimer timer;
@@ -81,12 +81,12 @@ namespace Carroms2
 
         SoundEffect coinHit;
 
-        private string[] emptyBoard = new string[19];
+        private string[] coinLayout = new string[19];
         private List<Rectangle> pockets = new List<Rectangle>();
 
-        #endregion // GraphIcsVars
+        #endregion // GraphicsVars
 
-        #region GamePageGlobaDefs
+        #region GamePageGlobalDefs
 
         private int whitePockets = 0;
         private int blackPockets = 0;
@@ -108,7 +108,7 @@ namespace Carroms2
         private int strikerLineLength = 350;
 
         private GameInfo gameInfo = new GameInfo();
-        #endregion // GamePageGlobaDefs
+        #endregion // GamePageGlobalDefs
 
         private string waitMessage = "WAIT..";
         private int pocketSize = 45;
@@ -448,7 +448,7 @@ namespace Carroms2
             {
                 if (x == 0)
                 {
-                    coin = emptyBoard[x].Split(',');
+                    coin = coinLayout[x].Split(',');
                     Body b = BodyFactory.CreateBody(world);
                     b.Position = ConvertUnits.ToSimUnits(new Vector2(float.Parse(coin[0]), float.Parse(coin[1])));
 
@@ -470,7 +470,7 @@ namespace Carroms2
                 }
                 else
                 {
-                    coin = emptyBoard[x].Split(',');
+                    coin = coinLayout[x].Split(',');
                     if (coin[2] == "W")
                     {
                         Body b = BodyFactory.CreateBody(world);
@@ -672,15 +672,15 @@ namespace Carroms2
                         showWait = false;
                         SetupStrikerPosition(gesture);
 
-                        Rectangle frameWidthRect = new Rectangle(410, 0, 60, 60);
-                        Rectangle framePauseRect = new Rectangle(30, 0, 60, 60);
+                        Rectangle newBoardRect = new Rectangle(410, 0, 60, 60);
+                        Rectangle newGameRect = new Rectangle(30, 0, 60, 60);
 
-                        if (frameWidthRect.Contains((int)gesture.Position.X, (int)gesture.Position.Y))
+                        if (newBoardRect.Contains((int)gesture.Position.X, (int)gesture.Position.Y))
                         {
                             NewBoardSetup();
                         }
 
-                        if (framePauseRect.Contains((int)gesture.Position.X, (int)gesture.Position.Y))
+                        if (newGameRect.Contains((int)gesture.Position.X, (int)gesture.Position.Y))
                         {
                             NewGameSetup();
                         }
@@ -938,16 +938,16 @@ namespace Carroms2
             int ringSize = 40;
 
             string colour = "W";
-            int modulo =0;
+            int ringInset =0;
             int radiuscnt=0;
             float iangleoffset=0;
 
-            emptyBoard[0] = "240,400";
+            coinLayout[0] = "240,400";
             for (int i = 1; i <= 18; i++)
             {
                if(i>0 && i<7)
                 {
-                    modulo =0;
+                    ringInset =0;
                     radiuscnt = 1;
                     iangleoffset = 0f;
                     if (i % 2 == 0) { colour = "B"; } 
@@ -956,7 +956,7 @@ namespace Carroms2
 
                 if (i > 6 && i < 13)
                 {
-                    modulo =0;
+                    ringInset =0;
                     radiuscnt = 2;
                     iangleoffset = 0.0f;
                     colour = "W";
@@ -964,15 +964,15 @@ namespace Carroms2
 
                 if (i > 12)
                 {
-                    modulo = 6;
+                    ringInset = 6;
                     radiuscnt = 2;
                     iangleoffset = 0.5F;
                     colour = "B";
                 }
 
-                float y = (int)Math.Round(cy + (ringSize-modulo)*radiuscnt * Math.Sin((60* (Math.PI/180))* (i+iangleoffset)));
-                float x = (int)Math.Round(cx + (ringSize-modulo)*radiuscnt * Math.Cos((60* (Math.PI/180))* (i+iangleoffset)));
-                emptyBoard[i] =string.Format("{0},{1},{2}",x.ToString(),y.ToString(),colour);
+                float y = (int)Math.Round(cy + (ringSize-ringInset)*radiuscnt * Math.Sin((60* (Math.PI/180))* (i+iangleoffset)));
+                float x = (int)Math.Round(cx + (ringSize-ringInset)*radiuscnt * Math.Cos((60* (Math.PI/180))* (i+iangleoffset)));
+                coinLayout[i] =string.Format("{0},{1},{2}",x.ToString(),y.ToString(),colour);
             }
         }
 
@@ -1044,24 +1044,24 @@ namespace Carroms2
             else{playing="1P";}
 
             spriteBatch.Draw(scoreboard, new Vector2(240-(scoreboard.Width/2), 1), Color.White);
-            Vector2 validScoreDim = scoreFont.MeasureString(gameInfo.totalWhiteScore.ToString());
-            Vector2 validScoreDims = new Vector2((320 - (validScoreDim.X / 2)), (21 - (validScoreDim.Y / 2)));
-            spriteBatch.DrawString(scoreFont, gameInfo.totalWhiteScore.ToString(), validScoreDims, Color.White);
+            Vector2 textSize = scoreFont.MeasureString(gameInfo.totalWhiteScore.ToString());
+            Vector2 textPosition = new Vector2((320 - (textSize.X / 2)), (21 - (textSize.Y / 2)));
+            spriteBatch.DrawString(scoreFont, gameInfo.totalWhiteScore.ToString(), textPosition, Color.White);
 
-            validScoreDim = scoreFont.MeasureString(gameInfo.totalBlackScore.ToString());
-            validScoreDims = new Vector2((160 - (validScoreDim.X / 2)), (21 - (validScoreDim.Y / 2)));
-            spriteBatch.DrawString(scoreFont, gameInfo.totalBlackScore.ToString(), validScoreDims, Color.White);
+            textSize = scoreFont.MeasureString(gameInfo.totalBlackScore.ToString());
+            textPosition = new Vector2((160 - (textSize.X / 2)), (21 - (textSize.Y / 2)));
+            spriteBatch.DrawString(scoreFont, gameInfo.totalBlackScore.ToString(), textPosition, Color.White);
             spriteBatch.DrawString(scoreFont, queenLastPocketBy, new Vector2(240- (scoreFont.MeasureString(queenLastPocketBy).X/2), 21-(scoreFont.MeasureString(queenLastPocketBy).Y/2)), Color.White);
 
-            validScoreDim = boardInfo.MeasureString(gameElapsedTimeDisplay);
-            validScoreDims = new Vector2(75, (21 - (validScoreDim.Y / 2)));
-            spriteBatch.DrawString(boardInfo, gameElapsedTimeDisplay, validScoreDims , Color.Yellow);
+            textSize = boardInfo.MeasureString(gameElapsedTimeDisplay);
+            textPosition = new Vector2(75, (21 - (textSize.Y / 2)));
+            spriteBatch.DrawString(boardInfo, gameElapsedTimeDisplay, textPosition , Color.Yellow);
 
             spriteBatch.DrawString(boardInfo, playing, new Vector2(400-15, 21-(boardInfo.MeasureString(playing).Y/2)), Color.Yellow);
 
-            validScoreDim = scoreFont.MeasureString(gameInfo.totalBoards.ToString());
-            validScoreDims = new Vector2(400 - 35, 21-(validScoreDim.Y / 2));
-            spriteBatch.DrawString(scoreFont, gameInfo.totalBoards.ToString(), validScoreDims, Color.Red);
+            textSize = scoreFont.MeasureString(gameInfo.totalBoards.ToString());
+            textPosition = new Vector2(400 - 35, 21-(textSize.Y / 2));
+            spriteBatch.DrawString(scoreFont, gameInfo.totalBoards.ToString(), textPosition, Color.Red);
         }
 
         private void DrawGameStatus()
