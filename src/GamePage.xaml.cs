@@ -439,8 +439,7 @@ namespace Carroms2
         {
             InitCoinsArray();
 
-            double coinDiameter = 20.0f;
-            double coinRadius = coinDiameter;
+            double coinRadius = 20;
             int x;
             string[] coin;
 
@@ -516,7 +515,7 @@ namespace Carroms2
                 }
             }
 
-            coinStriker.Position = ConvertUnits.ToSimUnits(new Vector2(240, (float)649.5+ (float)3.5));
+            coinStriker.Position = ConvertUnits.ToSimUnits(new Vector2(240, 649.5f + 3.5f));
 
             //BodyType.Static = 0, BodyType.Kinematic = 1, BodyType.Dynamic = 2
             coinStriker.BodyType = BodyType.Dynamic;
@@ -793,11 +792,11 @@ namespace Carroms2
                                             {
                                                 case 0:
                                                      queenLastPocketBy = "W";
-                                                     queenTempHoldingBy = "W" + lastPlayerIndex.ToString();
+                                                     queenTempHoldingBy = "W" + lastPlayerIndex;
                                                     break;
                                                 case 1:
                                                     queenLastPocketBy = "B";
-                                                    queenTempHoldingBy = "B" + lastPlayerIndex.ToString();
+                                                    queenTempHoldingBy = "B" + lastPlayerIndex;
                                                     break;
                                                 }
                                         lastPlayerIndex = string.Empty;
@@ -908,8 +907,7 @@ namespace Carroms2
 
         private void RevertQueenCoinCapture()
         {
-            double coinDiameter = 20.0f;
-            double coinRadius = coinDiameter;
+            double coinRadius = 20;
 
             Body b = BodyFactory.CreateBody(this.world);
             b.Position = ConvertUnits.ToSimUnits(new Vector2(240, 400));
@@ -1071,11 +1069,11 @@ namespace Carroms2
                 GameOrBoardOverDisableAllCoins();
                 if (gameInfo.gameWinner == "W")
                 {
-                    spriteBatch.Draw(gwin_w, new Vector2((float)(240- (gwin_w.Width / 2)), (float)(400- (gwin_w.Height / 2))), Color.White);
+                    spriteBatch.Draw(gwin_w, new Vector2(240- (gwin_w.Width / 2), 400- (gwin_w.Height / 2)), Color.White);
                 }
                 if (gameInfo.gameWinner == "B")
                 {
-                    spriteBatch.Draw(gwin_b, new Vector2((float)(240 - (gwin_b.Width / 2)), (float)(400 - (gwin_b.Height / 2))), Color.White);
+                    spriteBatch.Draw(gwin_b, new Vector2(240 - (gwin_b.Width / 2), 400 - (gwin_b.Height / 2)), Color.White);
                 }
             }
             else
@@ -1084,11 +1082,11 @@ namespace Carroms2
                     GameOrBoardOverDisableAllCoins();
                     if (gameInfo.boardWinner == "W")
                     {
-                        spriteBatch.Draw(bwin_w, new Vector2((float)(240- (bwin_w.Width / 2)), (float)(400- (bwin_w.Height / 2))), Color.White);
+                        spriteBatch.Draw(bwin_w, new Vector2(240- (bwin_w.Width / 2), 400- (bwin_w.Height / 2)), Color.White);
                     }
                     if (gameInfo.boardWinner == "B")
                     {
-                        spriteBatch.Draw(bwin_b, new Vector2((float)(240- (bwin_b.Width / 2)), (float)(400- (bwin_b.Height / 2))), Color.White);
+                        spriteBatch.Draw(bwin_b, new Vector2(240- (bwin_b.Width / 2), 400- (bwin_b.Height / 2)), Color.White);
                     }
                 }
         }
